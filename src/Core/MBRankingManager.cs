@@ -1,0 +1,11 @@
+using MightyBox.Utilities;
+
+namespace MightyBox.Core
+{
+    class MBRankingManager
+    {
+        public MBRankingManager() 
+        {
+        }
+    }
+}

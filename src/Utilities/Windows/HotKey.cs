@@ -1,0 +1,48 @@
+namespace MightyBox.Utilities.Windows
+{
+    /// <summary>
+    /// Pairs a modifier and a key with the callbacks to run when that combination is pressed.
+    /// </summary>
+    public class HotKey
+    {
+        public delegate void callback();
+
+        public VirtualKey modifier { get; set; }
+        public VirtualKey key { get; set; }
+        private callback af;
+
+        public event callback Pressed
+        {
+            add
+            {
+                // Locking keeps concurrent add and remove from losing a handler while the
+                // delegates are combined.
+                lock (this)
+                {
+                    af = af + value;
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    af = af - value;
+                }
+            }
+        }
+
+        public HotKey(VirtualKey modifier, VirtualKey key, callback callback)
+        {
+            this.modifier = modifier;
+            this.key = key;
+            // The constructor's callback joins the same list as handlers added through Pressed, so
+            // it can be removed with -=.
+            af += callback;
+        }
+
+        public void firePressedEvent()
+        {
+            af();
+        }
+    }
+}
