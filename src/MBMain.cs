@@ -8,7 +8,6 @@ using System.Threading;
 using MightyBox.Utilities;
 using MightyBox.Core.Plugins.FileSystem;
 using MightyBox.Configuration;
-using ManagedWinapi.Windows;
 using MightyBox.Core.Elements.FileSystem;
 using System.Windows.Forms;
 using MightyBox.UI.Bezel;

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Web;
 using System.Diagnostics;
 using MightyBox.Utilities;
-using ManagedWinapi.Windows;
 using log4net;
 using Mono.Addins;
 
