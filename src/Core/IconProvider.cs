@@ -1,0 +1,6 @@
+namespace MightyBox.Core
+{
+	public interface IconProvider
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace MightyBox.Core
+{
+	public class MBTaskController
+	{
+	}
+}
