@@ -1,0 +1,7 @@
+namespace MightyBox.Core.Elements
+{
+	public interface IShellCommand
+	{
+		string Command { get; }
+	}
+}

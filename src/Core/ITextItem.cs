@@ -1,0 +1,7 @@
+namespace MightyBox.Core
+{
+	public interface ITextItem
+	{
+		string Text { get; }
+	}
+}

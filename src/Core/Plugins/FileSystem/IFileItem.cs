@@ -1,0 +1,7 @@
+namespace MightyBox.Core.Plugins.FileSystem
+{
+	public interface IFileItem
+	{
+		string Path { get; }
+	}
+}

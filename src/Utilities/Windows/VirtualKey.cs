@@ -1,0 +1,6 @@
+namespace MightyBox.Utilities.Windows
+{
+    public enum VirtualKey
+    {
+    }
+}
