@@ -1,0 +1,7 @@
+namespace MightyBox.Core
+{
+	public enum SearchMode
+	{
+		Filter
+	}
+}
