@@ -4,7 +4,7 @@ namespace MightyBox.UI.Bezel
 {
     /// <summary>
     /// The launcher window: the subject, action and parameter selectors side by side, and the
-    /// results list placed under the focused one.
+    /// results list placed under them.
     /// </summary>
     public partial class BezelCommandWindow : ICommandWindow
     {
@@ -56,10 +56,8 @@ namespace MightyBox.UI.Bezel
         {
             if (isVisible)
             {
-                var focused = selectors[Core.MBSelectionManager.Instance.FocusedSelector];
-                Point origin = focused.TranslatePoint(new Point(0, focused.ActualHeight), this);
-                listSelector.Left = Left + origin.X;
-                listSelector.Top = Top + origin.Y;
+                listSelector.Left = Left;
+                listSelector.Top = Top + ActualHeight;
             }
             listSelector.MyIsVisible = isVisible;
         }
