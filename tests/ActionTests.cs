@@ -150,7 +150,8 @@ namespace MightyBox.Tests
 			Assert.Null(perform(new TextItem("echo ran > '" + output + "'"), "runAction"));
 			Assert.Equal("ran\n", File.ReadAllText(output));
 
-			MBItem applet = CatalogTests.waitForCatalog().Single(item => item.Identifier == "addRemoveProgramsCPApplet");
+			MBItem applet = CatalogTests.scanUntil(items => items.Any(item => item.Identifier == "addRemoveProgramsCPApplet"))
+				.Single(item => item.Identifier == "addRemoveProgramsCPApplet");
 			Assert.Null(perform(applet, "commandExecuteAction"));
 			Assert.Contains("control appwiz.cpl", waitForLine(stubLog, "control appwiz.cpl"));
 		}

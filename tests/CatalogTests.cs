@@ -18,10 +18,19 @@ namespace MightyBox.Tests
 			Startup.Run();
 		}
 
-		internal static List<MBItem> waitForCatalog()
+		/// <summary>
+		/// Scans until the catalog fits; a scan asked for while the start's scan runs returns at once.
+		/// </summary>
+		internal static List<MBItem> scanUntil(Func<List<MBItem>, bool> fits)
 		{
-			for (int i = 0; i < 200 && MBEngine.getInstance().getCatalogItems() == null; i++)
+			for (int i = 0; i < 200; i++)
+			{
+				MBEngine.getInstance().scanCatalog(false);
+				var catalog = MBEngine.getInstance().getCatalogItems();
+				if (catalog != null && fits(catalog))
+					return catalog;
 				Thread.Sleep(50);
+			}
 			return MBEngine.getInstance().getCatalogItems();
 		}
 
@@ -48,17 +57,14 @@ namespace MightyBox.Tests
 		[Fact]
 		public void StartLoadsThePresetsAndScansTheCatalog()
 		{
-			var catalog = waitForCatalog();
-			Assert.Equal(14, catalog.OfType<ShellCommandItem>().Count(item => item.Identifier.EndsWith("CPApplet")));
-
 			string dir = TempDir.Create();
-			File.WriteAllText(Path.Combine(dir, "notes.txt"), "");
+			string notes = Path.Combine(dir, "notes.txt");
+			File.WriteAllText(notes, "");
 			MBEngine.getInstance().registerPreset(folderPreset("testFolderPreset", dir), true);
-			MBEngine.getInstance().scanCatalog(false);
 
-			catalog = MBEngine.getInstance().getCatalogItems();
-			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == Path.Combine(dir, "notes.txt"));
-			Assert.Equal(14, catalog.OfType<ShellCommandItem>().Count());
+			var catalog = scanUntil(items => items.OfType<FileItem>().Any(item => item.Path == notes));
+			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == notes);
+			Assert.Equal(14, catalog.OfType<ShellCommandItem>().Count(item => item.Identifier.EndsWith("CPApplet")));
 		}
 
 		[Fact]

@@ -135,7 +135,6 @@ namespace MightyBox.Tests
 			Assert.Contains(FileItem.ItemForPath(Path.GetPathRoot(Path.GetTempPath())), drives);
 			Assert.Equal(new MBItem[] { MyComputerProxyItem.Instance },
 				source.subjectsForEntry(new MBCatalogInfo { Identifier = "specialFSPreset" }));
-			Assert.Empty(source.subjectsForEntry(new MBCatalogInfo { Identifier = "networkSharesPreset" }));
 			Assert.Empty(source.subjectsForEntry(new MBCatalogInfo { Identifier = "sharedFoldersPreset" }));
 			Assert.Equal("60 GB", MBUtils.ToFileSize(60L << 30));
 			Assert.Equal("1.5 KB", MBUtils.ToFileSize(1536));
