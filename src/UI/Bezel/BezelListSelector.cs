@@ -62,9 +62,9 @@ namespace MightyBox.UI.Bezel
 
         public void setSelectedItem(Core.MBItem nextItem)
         {
-            listFooter.Text = (itemsListBox.SelectedIndex + 1) + " of " + itemsListBox.Items.Count;
             itemsListBox.SelectedItem = nextItem;
             itemsListBox.ScrollIntoView(nextItem);
+            listFooter.Text = (itemsListBox.SelectedIndex + 1) + " of " + itemsListBox.Items.Count;
         }
 
         public bool MyIsVisible
