@@ -65,6 +65,12 @@ namespace MightyBox.Tests
 			var catalog = scanUntil(items => items.OfType<FileItem>().Any(item => item.Path == notes));
 			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == notes);
 			Assert.Equal(14, catalog.OfType<ShellCommandItem>().Count(item => item.Identifier.EndsWith("CPApplet")));
+
+			// The timer's unforced rescan picks up a file added after the first scan.
+			string later = Path.Combine(dir, "later.txt");
+			File.WriteAllText(later, "");
+			catalog = scanUntil(items => items.OfType<FileItem>().Any(item => item.Path == later));
+			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == later);
 		}
 
 		[Fact]
@@ -110,10 +116,7 @@ namespace MightyBox.Tests
 				entry.scan(false);
 			Assert.Contains(root.Contents, item => item.Title == "first.txt");
 
-			// Only a forced scan asks the source again.
 			File.WriteAllText(Path.Combine(dir, "second.txt"), "");
-			folder.scan(false);
-			Assert.DoesNotContain(folder.Contents, item => item.Title == "second.txt");
 			folder.scan(true);
 			Assert.Contains(folder.Contents, item => item.Title == "second.txt");
 

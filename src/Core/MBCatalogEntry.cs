@@ -55,12 +55,12 @@ namespace MightyBox.Core
 		}
 
 		/// <summary>
-		/// Asks the entry's source for its items when forced or not yet scanned. A failing source is
-		/// logged and the entry keeps its old items.
+		/// Asks an enabled entry's source for its items on every scan, forced or not, so that the
+		/// timer's rescans pick up changes. A failing source is logged and the entry keeps its old items.
 		/// </summary>
 		public void scan(bool force)
 		{
-			if (!info.Enabled || info.ItemSource == null || (items != null && !force))
+			if (!info.Enabled || info.ItemSource == null)
 				return;
 
 			MBItemSource source = MBReg.Instance.getItemSource(info.ItemSource);
