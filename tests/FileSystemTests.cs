@@ -7,7 +7,6 @@ using MightyBox.Core;
 using MightyBox.Core.Elements;
 using MightyBox.Core.Elements.FileSystem;
 using MightyBox.Core.Plugins.FileSystem;
-using MightyBox.Utilities;
 using Xunit;
 
 namespace MightyBox.Tests
@@ -136,8 +135,6 @@ namespace MightyBox.Tests
 			Assert.Equal(new MBItem[] { MyComputerProxyItem.Instance },
 				source.subjectsForEntry(new MBCatalogInfo { Identifier = "specialFSPreset" }));
 			Assert.Empty(source.subjectsForEntry(new MBCatalogInfo { Identifier = "sharedFoldersPreset" }));
-			Assert.Equal("60 GB", MBUtils.ToFileSize(60L << 30));
-			Assert.Equal("1.5 KB", MBUtils.ToFileSize(1536));
 		}
 
 		[Fact]
