@@ -3,6 +3,7 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq;
 using System.Windows.Media;
@@ -33,7 +34,9 @@ namespace MightyBox.Configuration
 		}
 
 		public static RType deserialize<RType>(string path) {
-			return deserialize<RType>(File.OpenText(path));
+			using (StreamReader reader = File.OpenText(path)) {
+				return deserialize<RType>(reader);
+			}
 		}
 
 		static object readObject(XmlNode node) {
@@ -79,6 +82,7 @@ namespace MightyBox.Configuration
 			if (isTag(node, "data")) {
 				MemoryStream stream = new MemoryStream(Convert.FromBase64String(node.InnerText));
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new DataBinder();
 				object obj = bf.Deserialize(stream);
 				return obj;
 			}
@@ -141,7 +145,8 @@ namespace MightyBox.Configuration
 		}
 
 		static bool isTag(XmlNode node, string tagName) {
-			return (string.Compare(node.Name, tagName, true) == 0);
+			// A missing node, such as the value after a dict's last key, matches no tag.
+			return node != null && (string.Compare(node.Name, tagName, true) == 0);
 		}
 
 		static void writeObject(object obj, XmlDocument doc, XmlNode parent) {
@@ -210,6 +215,31 @@ namespace MightyBox.Configuration
 			XmlElement element = doc.CreateElement(tag);
 			element.AppendChild(doc.CreateTextNode(text));
 			parent.AppendChild(element);
+		}
+
+		/// <summary>
+		/// A data element may hold only primitives, strings, decimals, dates and the generic
+		/// collections of them; any other type in it is refused, so a file from elsewhere can't
+		/// make the formatter build objects that run code.
+		/// </summary>
+		class DataBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type == null || !isAllowed(type))
+					throw new SerializationException("Type not allowed in a data element: " + typeName);
+				return type;
+			}
+
+			static bool isAllowed(Type type)
+			{
+				if (type.IsArray)
+					return isAllowed(type.GetElementType());
+				if (type.IsPrimitive || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime))
+					return true;
+				return type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(isAllowed);
+			}
 		}
 	}
 }
