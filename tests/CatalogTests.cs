@@ -71,6 +71,19 @@ namespace MightyBox.Tests
 			File.WriteAllText(later, "");
 			catalog = scanUntil(items => items.OfType<FileItem>().Any(item => item.Path == later));
 			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == later);
+
+			// A scan that throws part way leaves the next scans free to run.
+			MBEngine.CatalogEventHandler failOnce = null;
+			failOnce = (isScanning, list) => {
+				MBEngine.getInstance().CatalogStatusChanged -= failOnce;
+				throw new InvalidOperationException("listener failed");
+			};
+			MBEngine.getInstance().CatalogStatusChanged += failOnce;
+			Assert.Throws<InvalidOperationException>(() => MBEngine.getInstance().scanCatalog(false));
+			string last = Path.Combine(dir, "last.txt");
+			File.WriteAllText(last, "");
+			catalog = scanUntil(items => items.OfType<FileItem>().Any(item => item.Path == last));
+			Assert.Contains(catalog, item => item is FileItem && ((FileItem) item).Path == last);
 		}
 
 		[Fact]

@@ -129,54 +129,61 @@ namespace MightyBox.Core
 				return;
 				
 			isScanning = true;
-			
-			// Notify that the catalog is being updated
-			if( CatalogStatusChanged != null )
-				CatalogStatusChanged( true, null );
-				
-			log.Info( "Catalog scan started" );
-			
-			// Update the scan task indicating a scan has been started
-			scanTask.Status = "Updating Catalog";
-			scanTask.startTask();
-			scanTask.Progress = -1;
-			
-			List<MBCatalogEntry> subCatalogs = catalog.getDeepChildren( false, true, false );
-			int scanSize = subCatalogs.Count;
-			for( int i = 0; i < scanSize; i++ )
+			// The flag is cleared even when the scan throws, or no later scan would run.
+			try
 			{
-				// With 4 sub-catalogs this reports 0, 0.25, 0.5 and 0.75, then 1.0 after the loop.
-				// With none it goes straight to 1.0.
-				scanTask.Progress = (double)i / (double)scanSize;
-				subCatalogs[i].scan( isForced );
+			
+				// Notify that the catalog is being updated
+				if( CatalogStatusChanged != null )
+					CatalogStatusChanged( true, null );
+				
+				log.Info( "Catalog scan started" );
+			
+				// Update the scan task indicating a scan has been started
+				scanTask.Status = "Updating Catalog";
+				scanTask.startTask();
+				scanTask.Progress = -1;
+			
+				List<MBCatalogEntry> subCatalogs = catalog.getDeepChildren( false, true, false );
+				int scanSize = subCatalogs.Count;
+				for( int i = 0; i < scanSize; i++ )
+				{
+					// With 4 sub-catalogs this reports 0, 0.25, 0.5 and 0.75, then 1.0 after the loop.
+					// With none it goes straight to 1.0.
+					scanTask.Progress = (double)i / (double)scanSize;
+					subCatalogs[i].scan( isForced );
+				}
+			
+				scanTask.Progress = 1.0;
+				scanTask.stopTask();
+			
+				catalogCache = catalog.Contents;
+			
+				log.Info( string.Format( "Scan finished with {0} items in catalog", catalogCache.Count ) );
+			
+				// Filter out omitted items
+				scanSize = catalogCache.Count;
+				catalogCache.RemoveAll( item => omittedIDs.Contains( item.Identifier ) );
+			
+				log.Info( string.Format( "Omitted {0} items from catalog", scanSize - catalogCache.Count ) );
+			
+				scanSize = catalogCache.Count;
+				// Distinct relies on MBItem's Equals and GetHashCode.
+				catalogCache = catalogCache.Distinct().ToList();
+			
+				log.Info( string.Format( "Detected and removed {0} duplicates in the catalog", scanSize - catalogCache.Count ) );
+			
+				// Notify that the catalog has been updated
+				if( CatalogStatusChanged != null )
+					CatalogStatusChanged( false, catalogCache );
+			
+				log.Info( "Catalog scan Ended" );
+			
 			}
-			
-			scanTask.Progress = 1.0;
-			scanTask.stopTask();
-			
-			catalogCache = catalog.Contents;
-			
-			log.Info( string.Format( "Scan finished with {0} items in catalog", catalogCache.Count ) );
-			
-			// Filter out omitted items
-			scanSize = catalogCache.Count;
-			catalogCache.RemoveAll( item => omittedIDs.Contains( item.Identifier ) );
-			
-			log.Info( string.Format( "Omitted {0} items from catalog", scanSize - catalogCache.Count ) );
-			
-			scanSize = catalogCache.Count;
-			// Distinct relies on MBItem's Equals and GetHashCode.
-			catalogCache = catalogCache.Distinct().ToList();
-			
-			log.Info( string.Format( "Detected and removed {0} duplicates in the catalog", scanSize - catalogCache.Count ) );
-			
-			// Notify that the catalog has been updated
-			if( CatalogStatusChanged != null )
-				CatalogStatusChanged( false, catalogCache );
-			
-			log.Info( "Catalog scan Ended" );
-			
-			isScanning = false;
+			finally
+			{
+				isScanning = false;
+			}
 		}
 		
 		public void startThreadedScan()
