@@ -127,9 +127,11 @@ namespace MightyBox.Core
 
 		public override int GetHashCode()
 		{
-			// An item without an id shows an error but still throws when the hash is taken.
+			// An item without an id shows an error; its hash is then 0, as Equals makes all such
+			// items equal.
 			if (id == null) {
 				Dialogs.ShowError("Item with no identifier : " + this.Title);
+				return 0;
 			}
 			return id.GetHashCode();
 		}
