@@ -520,7 +520,7 @@ namespace MightyBox.Core {
 		/// The action selector never gets text mode. With null initText the box is filled from the
 		/// selected text item, then the highlighted title, then the current query. Text taken from
 		/// an item or title is selected in full; text taken from the query keeps the caret at its
-		/// end.
+		/// end, and the placeholder shown for an empty query is selected in full.
 		/// </summary>
 		private void setTextMode(bool turnON, string initText)
 		{
@@ -565,15 +565,17 @@ namespace MightyBox.Core {
 					if (selectedItem != null && selectedItem is ITextItem) {
 						initText = ((ITextItem) selectedItem).Text;
 					}
-					else if (launcher.isListSelectorVisible()) {
+					else if (selectedItem != null && launcher.isListSelectorVisible()) {
 						initText = selectedItem.Title;
 					}
 					else {
 						initText = this.getSelectorQuery(focusedSelector);
 						selectAll = false;
 					}
-					if (String.IsNullOrEmpty(initText))
+					if (String.IsNullOrEmpty(initText)) {
 						initText = "Type here";
+						selectAll = true;
+					}
 				}
 				textArea.Text = initText;
 				// Called by hand because setting Text may not raise TextChanged when the value is
@@ -691,7 +693,9 @@ namespace MightyBox.Core {
 
 		public void gotoSubList()
 		{
-			MBItem selection = selectedItems[focusedSelector].ResolvedItem;
+			MBItem selection = selectedItems[focusedSelector];
+			if (selection != null)
+				selection = selection.ResolvedItem;
 			if (selection == null || ! selection.HasChildren)
 				return;
 			if ( ! selection.loadChildren()) return;
@@ -763,6 +767,9 @@ namespace MightyBox.Core {
 			switch (selectorId)
 			{
 				case SUBJECT_SELECTOR:
+					// A new subject counts every action as new, so the parameters are rebuilt
+					// even when the same action comes out on top.
+					this.selectedItems[ACTION_SELECTOR] = null;
 					List<MBItem> actions = MBExecutor.Instance
 						.rankedActionsForSubject(item.ResolvedItem)
 						.Cast<MBItem>().ToList();
