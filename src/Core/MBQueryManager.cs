@@ -78,13 +78,14 @@ namespace MightyBox.Core
 			
 			// A gap longer than QUERY_WAIT (1.1 s, compared as 1100 ms) since the last accepted
 			// key starts a fresh query; forceNewQuery sets the last time to 0 so the next key
-			// always does.
-			if (Environment.TickCount - lastKeystrokeTime > QUERY_WAIT * 1000)
+			// always does. The tick count turns negative after about 25 days of uptime, so its
+			// sign bit is masked off.
+			if ((Environment.TickCount & int.MaxValue) - lastKeystrokeTime > QUERY_WAIT * 1000)
 			{
 				currentQuery = "";
 			}
 			
-			lastKeystrokeTime = Environment.TickCount;
+			lastKeystrokeTime = Environment.TickCount & int.MaxValue;
 	
 			if (t == (char) 8)	//backspace
 			{
