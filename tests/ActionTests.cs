@@ -87,6 +87,9 @@ namespace MightyBox.Tests
 			Assert.Equal("report.txt", ((TextItem) Assert.Single(rename.Provider.validParamsForAction(subject, rename))).Text);
 			MBAction copyTo = action(subject, "FSCopyToAction");
 			Assert.Equal(MBPaths.Desktop, ((FileItem) Assert.Single(copyTo.Provider.validParamsForAction(subject, copyTo))).Path);
+			Assert.False(copyTo.Provider.isValidParamItem(subject, copyTo, new TextItem("x")));
+			MBAction openWith = action(subject, "FSOpenWithAction");
+			Assert.False(openWith.Provider.isValidParamItem(subject, openWith, new TextItem("x")));
 			MBAction open = action(subject, "FSOpenAction");
 			Assert.Null(open.Provider.validParamsForAction(subject, open));
 

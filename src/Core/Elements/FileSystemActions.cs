@@ -242,7 +242,7 @@ namespace MightyBox.Core.Elements
 		
 
 		/// <summary>
-		/// Text subjects are checked first because isApp and isDir cast the subject to IFileItem.
+		/// Text subjects are checked first, so that they get the text actions.
 		/// </summary>
 		public override List<MBAction> validActionsForSubject(MBItem subject)
 		{
@@ -266,7 +266,7 @@ namespace MightyBox.Core.Elements
 		
 		private bool isDir(MBItem subject)
 		{
-			return Directory.Exists(((IFileItem) subject).Path);
+			return subject is IFileItem && Directory.Exists(((IFileItem) subject).Path);
 		}
 		
 		public override List<MBItem> validParamsForAction(MBItem subject, MBAction action)
@@ -310,7 +310,7 @@ namespace MightyBox.Core.Elements
 		private bool isApp(MBItem fileItem)
 		{
 			// Case-insensitive match on the extension only; no check that the file exists.
-			return ((IFileItem) fileItem).Path.ToLower().EndsWith(".exe");
+			return fileItem is IFileItem && ((IFileItem) fileItem).Path.ToLower().EndsWith(".exe");
 		}
 
 		
@@ -447,9 +447,10 @@ namespace MightyBox.Core.Elements
 			catch (Exception e)
 			{
 				Console.Beep();
+				return null;
 			}
 			
-			// Returns the destination item even when the copy failed or was skipped.
+			// Returns the destination item even when the copy was skipped.
 			return FileItem.ItemForPath(destPath);
 		}
 		
