@@ -31,10 +31,12 @@ namespace MightyBox.Core
 		private static void onIconProviderNodeEvent(object sender, ExtensionNodeEventArgs e)
 		{
 			var node = e.ExtensionNode as ResourceExtensionNode;
-			StreamReader sReader = new StreamReader(node.OpenStream());
-			IDictionary<string, object>  iconDefs = PListSerializer.deserialize<IDictionary<string, object>>(sReader);
-			// Each resource must hold an "icons" array of dictionaries.
-			addIconDefenitions(node.AssemblyName, (IDictionary<string, object>[]) iconDefs["icons"]);	
+			using (StreamReader sReader = new StreamReader(node.OpenStream()))
+			{
+				IDictionary<string, object>  iconDefs = PListSerializer.deserialize<IDictionary<string, object>>(sReader);
+				// Each resource must hold an "icons" array of dictionaries.
+				addIconDefenitions(node.AssemblyName, (IDictionary<string, object>[]) iconDefs["icons"]);	
+			}
 		}
 
 		private static void addIconDefenitions(string assemblyName, IDictionary<string, object>[] iconDefs)
@@ -141,7 +143,7 @@ namespace MightyBox.Core
 					{
 						string ext  = (string) o;
 						ext = ext.ToLower().Trim(new []{' '});
-						Extensions = ext.Split(new []{','});
+						Extensions = Array.ConvertAll(ext.Split(new []{','}), e => e.Trim(new []{' '}));
 					}
 					else
 						Extensions = new [] { "*" };

@@ -17,9 +17,11 @@ namespace MightyBox.misc
             // This is the default value of HKEY_CLASSES_ROOT\http\shell\open\command.
             // DefaultBrowserPath stays null when the key is missing.
             var keyPath = "http\\shell\\open\\command";
-            var regKey = Registry.ClassesRoot.OpenSubKey(keyPath, false);
-            if (regKey != null)
-                DefaultBrowserPath = (string)regKey.GetValue(null, null);
+            using (var regKey = Registry.ClassesRoot.OpenSubKey(keyPath, false))
+            {
+                if (regKey != null)
+                    DefaultBrowserPath = (string)regKey.GetValue(null, null);
+            }
         }
 
         public OpenURLAction()

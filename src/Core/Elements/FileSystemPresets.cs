@@ -21,7 +21,7 @@ namespace MightyBox.Core.Elements
             var systemBlockedNames = new[]
                                          {
                                              "uninstall",
-                                             "menual",
+                                             "manual",
                                              "about",
                                              "help",
                                              "readme",

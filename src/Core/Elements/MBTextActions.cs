@@ -107,6 +107,7 @@ namespace MightyBox.Core.Elements
 			catch(Exception e)
 			{
 				string args = e.Message;
+				Dialogs.ShowError(args);
 
 			}
 			return null;

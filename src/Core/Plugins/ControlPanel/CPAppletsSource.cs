@@ -32,8 +32,7 @@ namespace MightyBox.Core.Plugins.ControlPanel
                                   new ShellCommandItem
                                       {
                                           // A bare "Control" with no argument opens the main
-                                          // Control Panel window. The Security Center entry below
-                                          // uses the same command string.
+                                          // Control Panel window.
                                           Identifier = "controlPanelCPApplet",
                                           Title = "Control Panel",
                                           Description = "Control Panel preference pane",
@@ -45,7 +44,7 @@ namespace MightyBox.Core.Plugins.ControlPanel
                                           Identifier = "securityCPApplet",
                                           Title = "Security Center",
                                           Description = "View your current security status",
-                                          Command = "Control",
+                                          Command = "control wscui.cpl",
                                           Icon = IconManager.iconForTag("plugins/cpapplets/security")
                                       },
                                   new ShellCommandItem
