@@ -129,10 +129,10 @@ namespace MightyBox.Core
 				return;
 				
 			isScanning = true;
+			
 			// The flag is cleared even when the scan throws, or no later scan would run.
 			try
 			{
-			
 				// Notify that the catalog is being updated
 				if( CatalogStatusChanged != null )
 					CatalogStatusChanged( true, null );
@@ -178,7 +178,6 @@ namespace MightyBox.Core
 					CatalogStatusChanged( false, catalogCache );
 			
 				log.Info( "Catalog scan Ended" );
-			
 			}
 			finally
 			{
