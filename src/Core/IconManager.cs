@@ -128,9 +128,9 @@ namespace MightyBox.Core
 				
 				object o;
 				Type = iconDef.TryGetValue("type", out o) ? (string) o : "file";
-				double en_rank;
-				if (iconDef.TryGetValue("rank", out o) && double.TryParse(o.ToString(), out en_rank))
-					Rank = en_rank;
+				double parsedRank;
+				if (iconDef.TryGetValue("rank", out o) && double.TryParse(o.ToString(), out parsedRank))
+					Rank = parsedRank;
 				else
 					Rank = 1;
 				if (iconDef.TryGetValue("icon", out o))

@@ -93,16 +93,16 @@ namespace MightyBox.Core.Elements
 			string command = (subject as IShellCommand).Command;
 			command = MBPaths.resolveEnvVars(command);
 			string exe = command;
-			string param2 = "";
+			string arguments = "";
 			int splitIndex = command.IndexOf(' ');
 			if (splitIndex > 0) {
 				exe = command.Substring(0, splitIndex);
-				param2 = command.Substring(splitIndex+1);
+				arguments = command.Substring(splitIndex+1);
 			}
 			exe = MBPaths.normalizePath(exe);
 			try
 			{
-				Process.Start(exe, param2);
+				Process.Start(exe, arguments);
 			}
 			catch(Exception e)
 			{

@@ -27,7 +27,7 @@ namespace MightyBox.UI.Bezel
 
             // The window has no title bar, so a left-button press anywhere on it starts a drag.
             // DragMove requires the left button to be down, which this event ensures.
-            MouseLeftButtonDown += OnMouseMove;
+            MouseLeftButtonDown += onMouseLeftButtonDown;
             itemsListBox.SelectionChanged += itemsListBox_SelectionChanged;
             Core.MBQueryManager.getInstance().QueryChanged += onQueryChanged;
         }
@@ -47,7 +47,7 @@ namespace MightyBox.UI.Bezel
             Core.MBSelectionManager.Instance.setSelectedItem(selectorIndex, (Core.MBItem) e.AddedItems[0]);
         }
 
-        private void OnMouseMove(object sender, MouseButtonEventArgs e)
+        private void onMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             DragMove();
         }

@@ -9,7 +9,7 @@ namespace MightyBox.Utilities.Windows
 
         public VirtualKey modifier { get; set; }
         public VirtualKey key { get; set; }
-        private callback af;
+        private callback pressedHandlers;
 
         public event callback Pressed
         {
@@ -19,14 +19,14 @@ namespace MightyBox.Utilities.Windows
                 // delegates are combined.
                 lock (this)
                 {
-                    af = af + value;
+                    pressedHandlers = pressedHandlers + value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    af = af - value;
+                    pressedHandlers = pressedHandlers - value;
                 }
             }
         }
@@ -37,12 +37,12 @@ namespace MightyBox.Utilities.Windows
             this.key = key;
             // The constructor's callback joins the same list as handlers added through Pressed, so
             // it can be removed with -=.
-            af += callback;
+            pressedHandlers += callback;
         }
 
         public void firePressedEvent()
         {
-            af();
+            pressedHandlers();
         }
     }
 }

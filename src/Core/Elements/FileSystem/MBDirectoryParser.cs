@@ -49,7 +49,7 @@ namespace MightyBox.Core.Elements.FileSystem
 
                 string fsPath = fsInfo.FullName;
                 bool isDir = isDirectory(fsInfo);
-                bool isFilter = !isMatch(fsInfo.FullName, filters);
+                bool passesFilters = !isMatch(fsInfo.FullName, filters);
                 MBItem item;
                 if (parseShortcuts && isLink(fsInfo))
                 {
@@ -63,7 +63,7 @@ namespace MightyBox.Core.Elements.FileSystem
                 string ext = MBPaths.GetExtension(fsInfo.FullName);
                 if (types.Equals("*") || (types.Contains("dir") && isDirectory(fsInfo)) || (!string.IsNullOrEmpty(ext) && types.Contains(ext.ToLower())))
                 {
-                    if (isFilter) results.Add(item);
+                    if (passesFilters) results.Add(item);
                 }
                 if (depth != 0 && isDir)
                 {
