@@ -29,8 +29,7 @@ namespace MightyBox.Configuration
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			doc.Load(reader);
-			object result = readObject(doc.DocumentElement);
-			return (RType)result;
+			return (RType)readObject(doc.DocumentElement);
 		}
 
 		public static RType deserialize<RType>(string path) {
@@ -83,8 +82,7 @@ namespace MightyBox.Configuration
 				MemoryStream stream = new MemoryStream(Convert.FromBase64String(node.InnerText));
 				BinaryFormatter bf = new BinaryFormatter();
 				bf.Binder = new DataBinder();
-				object obj = bf.Deserialize(stream);
-				return obj;
+				return bf.Deserialize(stream);
 			}
 			
 			return null;

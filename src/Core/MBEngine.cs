@@ -150,7 +150,7 @@ namespace MightyBox.Core
 				{
 					// With 4 sub-catalogs this reports 0, 0.25, 0.5 and 0.75, then 1.0 after the loop.
 					// With none it goes straight to 1.0.
-					scanTask.Progress = (double)i / (double)scanSize;
+					scanTask.Progress = (double)i / scanSize;
 					subCatalogs[i].scan( isForced );
 				}
 			

@@ -70,7 +70,7 @@ namespace MightyBox.Core
 			}
 			// Only letters, digits, space, colon and backspace (char 8) reach the query; anything
 			// else leaves both the query and the timer untouched.
-			if (!char.IsLetterOrDigit(t) && t != ' ' && t != (char) 8 && t != (char) ':')
+			if (!char.IsLetterOrDigit(t) && t != ' ' && t != (char) 8 && t != ':')
 			{
 				return;
 			}

@@ -44,9 +44,8 @@ namespace MightyBox.Core.Elements
 		{
 			// Subjects and parameters share one array, so changing one changes the other.
 			Type[] validParams = {typeof(FileItem), typeof(TextItem)};
-			Type[] validSubjects = validParams;
 			ValidParamTypes = validParams;
-			ValidSubjectTypes = validSubjects;
+			ValidSubjectTypes = validParams;
 			
 			//describes the action of opening a file (e.g, open text for .txt files)
 			openAction = new MBAction() 
@@ -318,7 +317,7 @@ namespace MightyBox.Core.Elements
 		{
 			// A null parameter makes doOpenWithAction hand the path to the shell, which opens it
 			// with its default handler.
-			return doOpenWithAction(subject, (MBItem)null);
+			return doOpenWithAction(subject, null);
 		}
 		
 		private MBItem doOpenWithAction(MBItem subject, MBItem param)

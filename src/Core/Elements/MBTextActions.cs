@@ -106,8 +106,7 @@ namespace MightyBox.Core.Elements
 			}
 			catch(Exception e)
 			{
-				string args = e.Message;
-				Dialogs.ShowError(args);
+				Dialogs.ShowError(e.Message);
 
 			}
 			return null;

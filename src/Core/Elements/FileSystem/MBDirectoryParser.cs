@@ -42,7 +42,7 @@ namespace MightyBox.Core.Elements.FileSystem
             }
             foreach (var fsEntry in directoryInfo.GetFileSystemInfos())
             {
-                FileSystemInfo fsInfo = fsEntry as FileSystemInfo;
+                FileSystemInfo fsInfo = fsEntry;
                 // if its a hidden folder or files - skip it
                 if ((fsInfo.Attributes & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden)
                     continue;
