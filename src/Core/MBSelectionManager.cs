@@ -643,7 +643,7 @@ namespace MightyBox.Core {
 					((UIElement) launcher).Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => {
 						// A returned item becomes the new subject, so a command's output can be
 						// chained into the next command.
-						setSelectorItems(0, returnVal);
+						setSelectorItems(SUBJECT_SELECTOR, returnVal);
 					}));
 				}
 

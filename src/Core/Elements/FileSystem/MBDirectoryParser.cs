@@ -15,7 +15,7 @@ namespace MightyBox.Core.Elements.FileSystem
     {
         public List<MBItem> itemsFromPath(string path, MBDictionary settings)
         {
-            return scanDirectoryTree(path, settings.get("folderDepth", 1), settings.get("types", "*").ToLower(), settings.get("parseShortcuts", false), settings.get("omitSourceItem", false), settings.get<string[]>("filter", null));
+            return scanDirectoryTree(path, settings.get(FSEntryKeys.FolderDepth, 1), settings.get(FSEntryKeys.Types, "*").ToLower(), settings.get(FSEntryKeys.ParseShortcuts, false), settings.get(FSEntryKeys.OmitSourceItem, false), settings.get<string[]>(FSEntryKeys.Filters, null));
         }
 
         public bool isValidParserForPath(string path, MBDictionary settings)
